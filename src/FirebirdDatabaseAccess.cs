@@ -355,6 +355,7 @@ namespace WheresMyStuff
 
         public void LoadUPCItemsFromTable(DataTable InputTable)
         {
+            LoadUPCItemsFromTable(InputTable.CreateDataReader());
         }
 
         /// <summary>
@@ -424,7 +425,9 @@ namespace WheresMyStuff
                     // Null and empty entries are skipped.
                     if (!string.IsNullOrEmpty(command))
                     {
-                        b.SqlStatements.Add(command);
+                        FbScript script = new FbScript(command);
+                        script.Parse();
+                        b.AppendSqlStatements(script);
                     }
                 }
 

@@ -348,10 +348,13 @@ namespace WheresMyStuff
         }
 
         /// <summary>
-        /// This overload has an empty body, so rows passed as a reader are never stored.
+        /// Reads the rows into a DataTable and hands them on to the DataTable overload.
         /// </summary>
         public void LoadUPCItemsFromTable(System.Data.IDataReader table)
         {
+            DataTable rows = new DataTable();
+            rows.Load(table);
+            LoadUPCItemsFromTable(rows);
         }
         public void LoadUPCItemsFromTable(System.Data.DataTable table)
         {   /*Load the table UPCItems with all records from a given dataTable */

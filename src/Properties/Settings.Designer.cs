@@ -61,5 +61,16 @@ namespace WheresMyStuff.Properties
                 return ((string)(this["ConnectionString"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool UseSQLServer
+        {
+            get
+            {
+                return ((bool)(this["UseSQLServer"]));
+            }
+        }
     }
 }
