@@ -368,7 +368,17 @@ SQLRETURN SQL_API SQLGetDiagRec(SQLSMALLINT type, SQLHANDLE handle, SQLSMALLINT 
         snprintf((char *)message, max, "%s", diag->message);
     if (length != NULL)
         *length = (SQLSMALLINT)strlen(diag->message);
-    diag->state[0] = '\0';
+    return SQL_SUCCESS;
+}
+
+/* The driver manager asks how many records there are before it reads them with SQLGetDiagRec. */
+SQLRETURN SQL_API SQLGetDiagField(SQLSMALLINT type, SQLHANDLE handle, SQLSMALLINT record, SQLSMALLINT field,
+                                  SQLPOINTER value, SQLSMALLINT max, SQLSMALLINT *length)
+{
+    Diag *diag = diagOf(type, handle);
+    if (diag == NULL || record != 0 || field != SQL_DIAG_NUMBER)
+        return SQL_NO_DATA;
+    *(SQLINTEGER *)value = diag->state[0] != '\0';
     return SQL_SUCCESS;
 }
 
