@@ -71,6 +71,9 @@ namespace WheresMyStuff
         {
             string description;
             string units;
+            // A new scan drops a barcode that was still waiting for its description.
+            m_UnknownBarcode = null;
+            buttonSaveItem.Enabled = false;
             switch (m_Mode)
             {
                 case Mode.modeAdd:
