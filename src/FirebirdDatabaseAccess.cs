@@ -43,7 +43,7 @@ namespace WheresMyStuff
         public FirebirdDatabaseAccess(string fileName)
         {
             // Builds the connection string for the given database file. The file name is also kept
-            // so databaseExists can look for it next to the executable.
+            // so databaseExists can look for the file that the connection opens.
             ConnectionString = "ServerType=1;user=SYSDBA;Password=masterkey;Dialect=3;Database=" + fileName;
             m_FileName = fileName;
         }
@@ -123,10 +123,9 @@ namespace WheresMyStuff
 
         bool IDatabaseAccess.databaseExists()
         {
-            string assemblyLocation = Assembly.GetExecutingAssembly().Location;
-            // Resolves the file against the executable's directory, not the working directory,
-            // while the connection string holds only the bare file name.
-            string databaseLocation = Path.Combine(Path.GetDirectoryName(assemblyLocation), m_FileName);
+            // Resolves the file against the working directory, as the connection does with a bare
+            // file name.
+            string databaseLocation = Path.Combine(Environment.CurrentDirectory, m_FileName);
             return File.Exists(databaseLocation);
         }
 
@@ -245,8 +244,8 @@ namespace WheresMyStuff
             if (answer == null)
             {
                 string queryText;
-                // The MyItems row is written only when addLocallyToo is false.
-                if (!addLocallyToo)
+                // The MyItems row is written only when addLocallyToo is true.
+                if (addLocallyToo)
                 {
                     if (units == null)
                     {
@@ -405,7 +404,7 @@ namespace WheresMyStuff
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine(queryText);
+                    Console.WriteLine(queryText + ": " + e.Message);
                 }
             }
             closeConnection();

@@ -89,7 +89,7 @@ namespace WheresMyStuff
                         return;
                     }
                     // Known already, in the UPC list or in MyItems: only the owned item is added.
-                    m_Database.addItemToDb(true, barcode, description, units);
+                    m_Database.addItemToDb(false, barcode, description, units);
                     textBoxDescription.Text = description;
                     textBoxUnits.Text = units;
                     labelStatus.Text = "Added " + barcode + ": " + description;
@@ -129,7 +129,7 @@ namespace WheresMyStuff
                 return;
             }
             // The description was typed for a barcode lookupUPC did not find, so MyItems gets it too.
-            m_Database.addItemToDb(false, m_UnknownBarcode, description, textBoxUnits.Text.Trim());
+            m_Database.addItemToDb(true, m_UnknownBarcode, description, textBoxUnits.Text.Trim());
             labelStatus.Text = "Added " + m_UnknownBarcode + ": " + description;
             m_UnknownBarcode = null;
             buttonSaveItem.Enabled = false;

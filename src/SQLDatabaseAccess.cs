@@ -167,9 +167,9 @@ namespace WheresMyStuff
             {
                 string cmd;
 
-                // MyItems is written only when addLocallyToo is false, so a true value skips the
+                // MyItems is written only when addLocallyToo is true, so a false value skips the
                 // local description entirely.
-                if (!addLocallyToo)
+                if (addLocallyToo)
                 {
                     // With null units the literal '' is stored instead of NULL, though the @Units
                     // parameter is still supplied.
@@ -367,12 +367,17 @@ namespace WheresMyStuff
             System.Console.WriteLine(cmd);
             runNonSelectQuery(cmd);
 
-            SqlBulkCopy bulkCopy = new SqlBulkCopy(m_SQLConnector);
-            bulkCopy.DestinationTableName = "UPCItems";
-            // Rows are sent to the server 1000 at a time.
-            bulkCopy.BatchSize = 1000;
-            bulkCopy.WriteToServer(table);
-            closeConnection();
+            try
+            {
+                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(m_SQLConnector))
+                {
+                    bulkCopy.DestinationTableName = "UPCItems";
+                    // Rows are sent to the server 1000 at a time.
+                    bulkCopy.BatchSize = 1000;
+                    bulkCopy.WriteToServer(table);
+                }
+            }
+            finally { closeConnection(); }
         }
     }
 }

@@ -25,16 +25,18 @@ namespace WheresMyStuff
                 
                 string cmdStr;
 
-                OdbcConnection mConn = new OdbcConnection(mConstring.Trim());
-                mConn.Open();
+                using (OdbcConnection mConn = new OdbcConnection(mConstring.Trim()))
+                {
+                    mConn.Open();
 
-                cmdStr = "select * from [" + FileName + "]";
-                OdbcCommand cmd = new OdbcCommand(cmdStr, mConn);
+                    cmdStr = "select * from [" + FileName + "]";
+                    OdbcCommand cmd = new OdbcCommand(cmdStr, mConn);
 
-                OdbcDataAdapter da = new OdbcDataAdapter(cmdStr, mConn);
-                da.Fill(ds, "UPCItems");
+                    OdbcDataAdapter da = new OdbcDataAdapter(cmdStr, mConn);
+                    da.Fill(ds, "UPCItems");
 
-                mConn.Close();
+                    mConn.Close();
+                }
             }
             catch (Exception myExcp)
             {
@@ -56,18 +58,20 @@ namespace WheresMyStuff
                 
                 string cmdStr;
 
-                OdbcConnection mConn = new OdbcConnection(mConstring.Trim());
-                mConn.Open();
+                using (OdbcConnection mConn = new OdbcConnection(mConstring.Trim()))
+                {
+                    mConn.Open();
 
-                cmdStr = "select * from [" + UPCDatabaseFileName + "]";
-                OdbcCommand cmd = new OdbcCommand(cmdStr, mConn);
+                    cmdStr = "select * from [" + UPCDatabaseFileName + "]";
+                    OdbcCommand cmd = new OdbcCommand(cmdStr, mConn);
 
-                OdbcDataReader dr;
-                dr = cmd.ExecuteReader();
+                    OdbcDataReader dr;
+                    dr = cmd.ExecuteReader();
 
 
-                database.LoadUPCItemsFromTable(dr);
-                mConn.Close();
+                    database.LoadUPCItemsFromTable(dr);
+                    mConn.Close();
+                }
             }
             catch (Exception myExcp)
             {

@@ -31,6 +31,20 @@ namespace WheresMyStuff.Tests
             Assert.True(m_Database.databaseExists());
             Assert.Equal(0, m_Database.getUPCCount());
             Assert.Equal(0, m_Database.getCollectionCount());
+
+            // A bare file name is looked for in the working folder, where the connection opens it.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string fileName = Guid.NewGuid().ToString("N") + ".fdb";
+            IDatabaseAccess bare = new FirebirdDatabaseAccess(fileName);
+            try
+            {
+                bare.createDatabase();
+                Assert.True(bare.databaseExists());
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
         }
 
         [Fact]
@@ -41,9 +55,9 @@ namespace WheresMyStuff.Tests
             bool localItem;
             Assert.False(m_Database.lookupUPC("4006381333931", out description, out units, out localItem));
 
-            m_Database.addItemToDb(false, "4006381333931", "Pencil", "box");
-            m_Database.addItemToDb(false, "4006381333931", "Pencil", "box");
-            m_Database.addItemToDb(false, "123", "Mug", null);
+            m_Database.addItemToDb(true, "4006381333931", "Pencil", "box");
+            m_Database.addItemToDb(true, "4006381333931", "Pencil", "box");
+            m_Database.addItemToDb(true, "123", "Mug", null);
 
             Assert.True(m_Database.lookupUPC("4006381333931", out description, out units, out localItem));
             Assert.Equal("Pencil", description);
@@ -52,6 +66,10 @@ namespace WheresMyStuff.Tests
             Assert.True(m_Database.lookupUPC("123", out description, out units, out localItem));
             Assert.Equal("", units);
             Assert.Equal(2, m_Database.getCollectionCount());
+            // Not asked to be stored locally: owned, but MyItems keeps no description.
+            m_Database.addItemToDb(false, "456", "Cup", "each");
+            Assert.False(m_Database.lookupUPC("456", out description, out units, out localItem));
+            Assert.Equal(3, m_Database.getCollectionCount());
             DataRow row = m_Database.getAllItems().Select("Barcode = 4006381333931")[0];
             Assert.Equal("box", row["Kind"]);
             Assert.Equal("Pencil", row["Description"]);
@@ -61,7 +79,7 @@ namespace WheresMyStuff.Tests
         public void LentItemIsListedUntilReturned()
         {
             m_Database.createDatabase();
-            m_Database.addItemToDb(false, "555", "Drill", "each");
+            m_Database.addItemToDb(true, "555", "Drill", "each");
 
             m_Database.issueItemTo("555", "Alice");
             DataTable loaned = m_Database.getLoanedItems();
