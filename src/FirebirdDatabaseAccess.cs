@@ -415,7 +415,7 @@ namespace WheresMyStuff
             resetAndReopenConnection();
             try
             {
-                // Firebird.Data.Isql.FbBatchExecution can be used to execute multiple queries in a single command.
+                // FirebirdSql.Data.Isql.FbBatchExecution can be used to execute multiple queries in a single command.
                 FbBatchExecution b = new FbBatchExecution(m_SQLConnector);   
 
                 // Cram all the commands into the batch executor.
