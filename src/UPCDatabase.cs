@@ -30,7 +30,6 @@ namespace WheresMyStuff
                     mConn.Open();
 
                     cmdStr = "select * from [" + FileName + "]";
-                    OdbcCommand cmd = new OdbcCommand(cmdStr, mConn);
 
                     OdbcDataAdapter da = new OdbcDataAdapter(cmdStr, mConn);
                     da.Fill(ds, "UPCItems");
